@@ -65,7 +65,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	private bool _escWasDown = false;
 	public bool escWasDown { get { return _escWasDown; } private set { _escWasDown = value; } }
 	
-	private bool _didRegister = true;
+	private bool _didRegister = false;
 	public bool didRegister { get { return _didRegister; } private set { _didRegister = value; } }
 	
 	private int _frameCount = 0;
