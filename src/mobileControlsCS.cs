@@ -95,7 +95,7 @@ public class mobileControlsCS : MonoBehaviour {
 		ratioYPositionUpArrow = Screen.height * standardUpArrowYPos / 768;
 		ratioXPositionUpArrow = Screen.width * standardUpArrowXPos / 1024;
 		
-		ratioYPosThrottle =  Screen.height * standardyPosThrottle / 1024;
+		ratioYPosThrottle =  Screen.height * standardyPosThrottle / 768;
 		// Undo size comes from the height alone, so the button stays square.
 		ratioUndoSize = Screen.height * standardUndoSize / 768;
 		ratioXsize = Screen.width * standardWidthSizebrakeAndThrottle / 1024;

@@ -46,6 +46,8 @@ public abstract class GameTest : IDisposable {
 			Host.Frame();
 		}
 		Assert.True(Menu_LevelSelect_NGUI.Instance.playing);
+		// The controls just shown start before a click reaches them, as in the engine.
+		Host.Frame();
 	}
 
 	protected string Show() {
