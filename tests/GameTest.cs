@@ -31,6 +31,8 @@ public abstract class GameTest : IDisposable {
 
 	// Runs the commands, one a line, and returns what they printed (the stand-ins' lines included).
 	protected string Play(string commands) {
+		// The engine logs a script's exception and goes on, as Unity does: none may have happened.
+		Assert.DoesNotContain("ERROR:", log.ToString());
 		log.GetStringBuilder().Clear();
 		foreach (string line in commands.Split('\n')) {
 			Commands.Run(line, log);
@@ -57,5 +59,6 @@ public abstract class GameTest : IDisposable {
 	public void Dispose() {
 		Console.SetOut(console);
 		File.Delete(prefsFile);
+		Assert.DoesNotContain("ERROR:", log.ToString());
 	}
 }

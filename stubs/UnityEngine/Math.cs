@@ -207,7 +207,6 @@ public static class Mathf {
 	public const float Rad2Deg = 180f / PI;
 	public const float Deg2Rad = PI / 180f;
 	public const float Infinity = float.PositiveInfinity;
-	public const float Epsilon = float.Epsilon;
 
 	public static float Abs(float f) { return Math.Abs(f); }
 	public static int Abs(int i) { return Math.Abs(i); }
@@ -233,9 +232,6 @@ public static class Mathf {
 	}
 	public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 	public static int RoundToInt(float f) { return (int)Math.Round(f); }
-	public static bool Approximately(float a, float b) {
-		return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-	}
 
 	internal static string F2(float f) { return f.ToString("F2", CultureInfo.InvariantCulture); }
 }
@@ -259,7 +255,6 @@ public struct Color {
 	public static Color red { get { return new Color(1, 0, 0); } }
 	public static Color green { get { return new Color(0, 1, 0); } }
 	public static Color white { get { return new Color(1, 1, 1); } }
-	public static Color black { get { return new Color(0, 0, 0); } }
 	public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
 
 	public static bool operator ==(Color p, Color q) {
@@ -297,14 +292,6 @@ public struct Bounds {
 	public Vector3 min { get { return center - extents; } }
 	public Vector3 max { get { return center + extents; } }
 
-	public bool Intersects(Bounds o) {
-		Vector3 a = min, b = max, c = o.min, d = o.max;
-		return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-	}
-	public bool Contains(Vector3 p) {
-		Vector3 a = min, b = max;
-		return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-	}
 	public void Encapsulate(Vector3 p) {
 		Vector3 a = min, b = max;
 		a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));

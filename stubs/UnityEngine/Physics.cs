@@ -34,15 +34,6 @@ public class Collider : Component {
 
 	public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-	public Rigidbody attachedRigidbody {
-		get {
-			for (Transform t = transform; t != null; t = t.parent) {
-				Rigidbody r = t.GetComponent<Rigidbody>();
-				if (r != null) return r;
-			}
-			return null;
-		}
-	}
 }
 
 public class BoxCollider : Collider {

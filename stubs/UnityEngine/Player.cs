@@ -260,7 +260,6 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public struct Touch {
 	public Vector2 position;
 	public TouchPhase phase;
-	public int fingerId;
 }
 
 public enum KeyCode { None = 0, Escape = 27 }
@@ -273,7 +272,6 @@ public static class Input {
 	public static bool multiTouchEnabled;
 	public static int touchCount { get { return touching ? 1 : 0; } }
 	public static Touch[] touches { get { return touching ? new Touch[] { touch } : new Touch[0]; } }
-	public static Touch GetTouch(int index) { return touches[index]; }
 	public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 	// Host side: one finger held at position (Began, then Moved or Stationary), released (Ended for one frame).
@@ -371,7 +369,6 @@ public static class PlayerPrefs {
 	public static void SetInt(string key, int value) { values[key] = value; }
 	public static void SetFloat(string key, float value) { values[key] = value; }
 	public static bool HasKey(string key) { return values.ContainsKey(key); }
-	public static void DeleteAll() { values.Clear(); }
 }
 
 public static class Debug {
@@ -397,7 +394,6 @@ public struct LayerMask {
 			if (Get(i) == name) return i;
 		return -1;
 	}
-	public static string LayerToName(int layer) { return Get(layer) ?? ""; }
 	public static void SetLayerName(int layer, string name) { layers[layer] = name; }
 }
 

@@ -55,7 +55,6 @@ public class Transform : Component, IEnumerable {
 		Vector3 v = (object)par == null ? p : par.InverseTransformPoint(p);
 		return Div(Quaternion.Inverse(lr) * (v - lp), ls);
 	}
-	public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 	public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 	// Component-wise division; a zero scale gives 0 on that axis.
