@@ -345,6 +345,9 @@ public static class Assets {
 		Box(stall.gameObject, new Vector3(30f, 40f, 30f), true, "IgnorePlane");
 		sendMsg message = Make("message_zone", root, -80f, 20f, 120f).AddComponent<sendMsg>();
 		message.Message = "Keep to the rings!";
+		message.arrowID = 1;
+		message.doPause = true;
+		message.pauseTime = 1f;
 		Box(message.gameObject, new Vector3(30f, 40f, 30f), true, "IgnorePlane");
 		sendToast toast = Make("toast_zone", root, 80f, 20f, 120f).AddComponent<sendToast>();
 		toast.toastMessage = "You left the route.";
