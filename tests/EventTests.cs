@@ -8,20 +8,9 @@ using Xunit;
 public class EventTests : GameTest {
 	static Motorcycle_Controller plane { get { return Motorcycle_Controller.Instance; } }
 
-	// Starts the level; the 40 frames the plane stays locked at the start pass with time stopped (no physics steps).
 	void Ready(int level) {
 		StartLevel(level);
-		Time.timeScale = 0;
-		while(plane.frameCount < 40) {
-			Host.Frame();
-		}
-		Time.timeScale = 1;
-		Host.Frames(2);
-		Assert.True(plane.isControllable);
-	}
-
-	static void Put(float x, float y, float z) {
-		plane.setPlanePosition(new Vector3(x, y, z), Quaternion.identity);
+		Unlock();
 	}
 
 	// Game time passes at 0.1 s a frame with no physics steps, so the plane stays as it is.

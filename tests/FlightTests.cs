@@ -10,27 +10,9 @@ using Xunit;
 public class FlightTests : GameTest {
 	static Motorcycle_Controller plane { get { return Motorcycle_Controller.Instance; } }
 
-	// Starts the level; the 40 frames the plane stays locked at the start pass with time stopped (no physics steps).
 	void Ready(int level) {
 		StartLevel(level);
 		Unlock();
-	}
-
-	void Unlock() {
-		for(int i = 0; i < 300 && !Menu_LevelSelect_NGUI.Instance.playing; i++) {
-			Host.Frame();
-		}
-		Time.timeScale = 0;
-		while(plane.frameCount < 40) {
-			Host.Frame();
-		}
-		Time.timeScale = 1;
-		Host.Frames(2);
-		Assert.True(plane.isControllable);
-	}
-
-	static void Put(float x, float y, float z, float yaw = 0) {
-		plane.setPlanePosition(new Vector3(x, y, z), Quaternion.Euler(0, yaw, 0));
 	}
 
 	static void Until(System.Func<bool> done, int max) {
@@ -110,6 +92,7 @@ public class FlightTests : GameTest {
 		Assert.Contains("levelMax=2", shown);
 		Assert.Contains("badges_2=1", shown);
 		Play("click restart");
+		WaitForPlay();
 		Unlock();
 		float[] ringY = { 11, 8, 6 }, ringZ = { 150, 250, 330 };
 		for(int i = 0; i < 3; i++) {
@@ -135,6 +118,7 @@ public class FlightTests : GameTest {
 		Assert.Contains("label crash_reason: Crashed!", shown);
 		Assert.DoesNotContain("screen: dialog", shown);
 		Play("click restart");
+		WaitForPlay();
 		Unlock();
 		Put(150, 1.5f, 300);
 		Host.Frames(2);
@@ -152,6 +136,7 @@ public class FlightTests : GameTest {
 		Assert.Contains("label crash_reason: Shot down!", shown);
 		Assert.DoesNotContain("screen: dialog", shown);
 		Play("click restart");
+		WaitForPlay();
 		Unlock();
 		Put(45, 1.5f, 97.6f);
 		Host.Frames(2);

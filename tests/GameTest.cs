@@ -44,12 +44,32 @@ public abstract class GameTest : IDisposable {
 	protected void StartLevel(int level, string controls = "analogue_button") {
 		PlayerPrefs.SetInt("badges_" + level, Math.Max(1, PlayerPrefs.GetInt("badges_" + level)));
 		Play("click " + controls + "\nframes 2\nclick level_" + level + "\nframes 2\nclick brief_start");
+		WaitForPlay();
+	}
+
+	// Frames until the loading level plays; the controls just shown start before a click reaches them.
+	protected void WaitForPlay() {
 		for (int i = 0; i < 300 && !Menu_LevelSelect_NGUI.Instance.playing; i++) {
 			Host.Frame();
 		}
 		Assert.True(Menu_LevelSelect_NGUI.Instance.playing);
-		// The controls just shown start before a click reaches them, as in the engine.
 		Host.Frame();
+	}
+
+	// The 40 frames the plane stays locked at the start pass with time stopped (no physics steps).
+	protected void Unlock() {
+		Time.timeScale = 0;
+		while (Motorcycle_Controller.Instance.frameCount < 40) {
+			Host.Frame();
+		}
+		Time.timeScale = 1;
+		Host.Frames(2);
+		Assert.True(Motorcycle_Controller.Instance.isControllable);
+	}
+
+	// Puts the plane there with the game's own teleport.
+	protected static void Put(float x, float y, float z, float yaw = 0) {
+		Motorcycle_Controller.Instance.setPlanePosition(new Vector3(x, y, z), Quaternion.Euler(0, yaw, 0));
 	}
 
 	protected string Show() {

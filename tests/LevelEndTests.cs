@@ -11,7 +11,7 @@ public class LevelEndTests : GameTest {
 		if (!timeLeft) {
 			Motorcycle_Controller.Instance.timeLeft = 0f;
 		}
-		Motorcycle_Controller.Instance.setPlanePosition(new Vector3(0f, 1.5f, 400f), Quaternion.identity);
+		Put(0f, 1.5f, 400f);
 		Host.Frames(10);
 		Assert.True(BodyTrigger.finish);
 		return Play("prefs\nshow");
@@ -19,9 +19,7 @@ public class LevelEndTests : GameTest {
 
 	void Restart() {
 		Play("click restart\nframes 1");
-		for (int i = 0; i < 300 && !Menu_LevelSelect_NGUI.Instance.playing; i++) {
-			Host.Frame();
-		}
+		WaitForPlay();
 	}
 
 	[Fact]

@@ -106,11 +106,8 @@ public class MenuTests : GameTest {
 		string output = Play("click brief_start\nframes 1\nshow");
 		Assert.Contains("screen: loading_screen", output);
 		Assert.False(Menu_LevelSelect_NGUI.Instance.playing);
-		for (int i = 0; i < 300 && !Menu_LevelSelect_NGUI.Instance.playing; i++) {
-			Host.Frame();
-		}
+		WaitForPlay();
 		output = Show();
-		Assert.True(Menu_LevelSelect_NGUI.Instance.playing);
 		Assert.DoesNotContain("screen: loading_screen", output);
 		Assert.Contains("screen: controls", output);
 		Assert.Contains("sprite joystick: joystick_bg", output);
@@ -127,10 +124,7 @@ public class MenuTests : GameTest {
 			string output = Play("click restart_ingame\nframes 1");
 			Assert.False(Menu_LevelSelect_NGUI.Instance.playing);
 			Assert.Equal(n == 5, output.Contains("Ads: showInterstitial"));
-			for (int i = 0; i < 300 && !Menu_LevelSelect_NGUI.Instance.playing; i++) {
-				Host.Frame();
-			}
-			Assert.True(Menu_LevelSelect_NGUI.Instance.playing);
+			WaitForPlay();
 			Assert.Equal(1, Menu_LevelSelect_NGUI.Instance.currentLevelID);
 		}
 		Assert.Contains("label seatbelt_label: Seatbelts ON", Play("frames 1\nclick seatbelt\nshow"));
@@ -147,7 +141,7 @@ public class MenuTests : GameTest {
 	public void NextOpensNextBriefing() {
 		StartLevel(4);
 		LoopScript.currentId = 3;
-		Motorcycle_Controller.Instance.setPlanePosition(new Vector3(0f, 1.5f, 400f), Quaternion.identity);
+		Put(0f, 1.5f, 400f);
 		Host.Frames(10);
 		string output = Play("click next\nframes 2\nshow");
 		Assert.Contains("screen: brief", output);

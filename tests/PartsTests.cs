@@ -29,7 +29,7 @@ public class PartsTests : GameTest {
 		Assert.InRange(angle, -plane.forwardSpeed * 300f / 14f, -20f);
 		// Beside ring 0 (x 0, z 150): its green dot lies right, near, at full size; the beacon
 		// (x -40, z 300) is out of range, so its dot sits on the edge in its direction, smaller.
-		plane.setPlanePosition(new Vector3(-50f, 1.5f, 150f), Quaternion.identity);
+		Put(-50f, 1.5f, 150f);
 		Host.Frames(90);
 		Vector3 me = plane.body.position;
 		Transform dot = MeshRadar.texes[MeshRadar.targetList.IndexOf(GameObject.Find("ring_0"))].transform;
