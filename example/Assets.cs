@@ -7,11 +7,15 @@ using System.Collections.Generic;
 /// </summary>
 public static class Assets {
 	const int GroundLayer = 10;
+	const float FixedTimeStep = 0.025f; // the project's physics time step, "0.025 at full speed" in BatteryIndicator
 	
 	public static void Register() {
 		LayerMask.SetLayerName(8, "Motorcycle");
 		LayerMask.SetLayerName(GroundLayer, "Ground");
-		Host.RegisterScene(0, () => Make("loader", null).AddComponent<LoadingScript>());
+		Host.RegisterScene(0, () => {
+			Time.fixedDeltaTime = FixedTimeStep;
+			Make("loader", null).AddComponent<LoadingScript>();
+		});
 		Host.RegisterScene(1, Game);
 		Host.RegisterPrefab("plane_707", Plane);
 		Host.RegisterPrefab("radarsphere", () => {
@@ -123,17 +127,19 @@ public static class Assets {
 		Make("autopilot", null).AddComponent<autoPilot>();
 		ControlHandler controls = Make("control_handler", null).AddComponent<ControlHandler>();
 		
-		GameObject back = Make("back_manager", null);
+		// The menus stand far below every course, out of the plane's way.
+		GameObject ui = Make("ui_root", null, 0f, -1000f, 0f);
+		GameObject back = Make("back_manager", ui);
 		GameObject window = Hidden(Make("back_window", back));
 		back.AddComponent<Backscreen_Manager>().Window = window;
 		Label("back_text", window, "Paused");
 		
-		GameObject ask = Make("ask_dialog", null);
+		GameObject ask = Make("ask_dialog", ui);
 		AskDialog dialog = ask.AddComponent<AskDialog>();
 		dialog.Dialog = Hidden(Make("dialog", ask));
 		dialog.DialogText = Label("dialog_text", dialog.Dialog, "");
 		
-		GameObject battery = Make("battery", null);
+		GameObject battery = Make("battery", ui);
 		BatteryIndicator indicator = battery.AddComponent<BatteryIndicator>();
 		indicator.topLabel = Label("top_label", battery, "");
 		indicator.botLabel = Label("bot_label", battery, "");
@@ -146,9 +152,9 @@ public static class Assets {
 			indicator.arrowMovement.Add(new Vector3(0f, 40f, 0f));
 		}
 		
-		GameObject options = Hidden(Make("options", null));
-		GameObject levelSelect = Hidden(Make("level_select", null));
-		GameObject intro = Make("intro", null);
+		GameObject options = Hidden(Make("options", ui));
+		GameObject levelSelect = Hidden(Make("level_select", ui));
+		GameObject intro = Make("intro", ui);
 		Menu_Intro menuIntro = intro.AddComponent<Menu_Intro>();
 		menuIntro.levelSelect = levelSelect;
 		menuIntro.optionsMenu = options;
@@ -161,7 +167,7 @@ public static class Assets {
 		Button("options_back", options).introButton = true;
 		
 		Menu_LevelSelect_NGUI select = levelSelect.AddComponent<Menu_LevelSelect_NGUI>();
-		select.loadingScreen = Hidden(Make("loading_screen", null));
+		select.loadingScreen = Hidden(Make("loading_screen", ui));
 		Label("loading_text", select.loadingScreen, "Loading...");
 		for(int i = 1; i <= 20; i++) {
 			GameObject slot = Make("level_" + i, levelSelect);
@@ -172,7 +178,7 @@ public static class Assets {
 		}
 		Button("select_back", levelSelect).introButton = true;
 		
-		GameObject ingame = Make("ingame", null);
+		GameObject ingame = Make("ingame", ui);
 		Menu_Ingame menuIngame = ingame.AddComponent<Menu_Ingame>();
 		
 		menuIngame.BriefScreen = Hidden(Make("brief", ingame));

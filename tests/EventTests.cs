@@ -92,6 +92,7 @@ public class EventTests : GameTest {
 	[Fact]
 	public void MessageTriggersShowTheirTextAndAPausingMessageSlowsTimeUntilItEnds() {
 		Ready(2);
+		float step = Time.fixedDeltaTime;
 		Put(-80, 1.5f, 120);
 		string shown = Play("frames 2\nshow");
 		Assert.Contains("label bot_label: Keep to the rings!", shown);
@@ -100,6 +101,8 @@ public class EventTests : GameTest {
 		Assert.Equal(0.1f, Time.timeScale);
 		Host.Frames(40);
 		Assert.Equal(1, Time.timeScale);
+		// The flight keeps the time step it started with.
+		Assert.Equal(step, Time.fixedDeltaTime);
 		shown = Show();
 		Assert.DoesNotContain("bot_label", shown);
 		Assert.DoesNotContain("arrow_1", shown);

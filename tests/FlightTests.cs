@@ -48,8 +48,9 @@ public class FlightTests : GameTest {
 	public void ReverseGearSwitchesTheSpriteAndTheThrottleMovesThePlaneBackwards() {
 		Ready(2);
 		Assert.Contains("sprite gear: gear_reverse", Play("click gear\nshow"));
-		Play("drag lever 0 220\nrelease lever\nframes 60");
-		Assert.True(plane.enginePercent < 0 && plane.forwardSpeed < 0 && plane.body.position.z < -0.05f);
+		// Several metres: nothing stands behind the start.
+		Play("drag lever 0 220\nrelease lever\nframes 300");
+		Assert.True(plane.enginePercent < 0 && plane.forwardSpeed < 0 && plane.body.position.z < -3);
 		Assert.Contains("sprite gear: gear_forwards", Play("click gear\nshow"));
 	}
 
