@@ -7,6 +7,9 @@ public class BatteryIndicator : MonoBehaviour {
     public static BatteryIndicator Instance;
 	void Awake()
     { 	Instance = this;  }
+    // A fade stops with the object, so the next Update may start another.
+    void OnDisable()
+    {   isFading = false;  }
 
     public UILabel topLabel;
     public UILabel botLabel;
@@ -22,6 +25,7 @@ public class BatteryIndicator : MonoBehaviour {
     private float previousTimeSinceStartup;
     private float ignoreTimescaleDeltaTime;
     private float _TimeSinceLastBotMsg; // Time since last message shown on bottom label
+    private bool isFading;
 
     //to make this variable accessable by other class 
     public bool isPaused {
@@ -85,13 +89,12 @@ public class BatteryIndicator : MonoBehaviour {
         //fade the timescale if need be
         if(isPaused && Time.timeScale > 0.1f)
         {
-            // A new fade starts each frame the condition holds; each one stops once timeScale
-            // reaches its limit or isPaused flips.
-            StartCoroutine(FadeToPause());
+            // One fade runs at a time; it stops once timeScale reaches its limit or isPaused flips.
+            if(!isFading) StartCoroutine(FadeToPause());
         }
         else if (!isPaused && Time.timeScale < 1.0f)
         {
-            StartCoroutine(FadeToUnPause());
+            if(!isFading) StartCoroutine(FadeToUnPause());
         }
     }
 
@@ -175,6 +178,7 @@ public class BatteryIndicator : MonoBehaviour {
 	//fade to pause
     IEnumerator FadeToPause()
     {
+        isFading = true;
         while(Time.timeScale > 0.1f && isPaused)
         {
             float newTimescale = Time.timeScale;
@@ -193,11 +197,13 @@ public class BatteryIndicator : MonoBehaviour {
             Time.fixedDeltaTime = 0.025f * Time.timeScale;
             yield return null;
         }
+        isFading = false;
     }
 
     //fade to unpase
     IEnumerator FadeToUnPause()
     {
+        isFading = true;
         while(Time.timeScale < 1.0f && !isPaused)
         {
             float newTimescale = Time.timeScale;
@@ -211,6 +217,7 @@ public class BatteryIndicator : MonoBehaviour {
             Time.fixedDeltaTime = 0.025f * Time.timeScale;
             yield return null;
         }
+        isFading = false;
     }
 	
     //this fucntion stops the bottom label

@@ -238,13 +238,13 @@ public class BodyTrigger : MonoBehaviour {
         if (Motorcycle_Controller.Instance == null)
             return;
 
-        if (Motorcycle_Controller.Instance.EngineSmoke.Count < engineID - 1)
+        if (Motorcycle_Controller.Instance.EngineSmoke.Count < engineID)
         {
             Debug.Log("Not enough smoke particles.. " + Motorcycle_Controller.Instance.EngineSmoke.Count);
             return;
         }
 
-        if (Motorcycle_Controller.Instance.EngineFires.Count < engineID - 1)
+        if (Motorcycle_Controller.Instance.EngineFires.Count < engineID)
         {
             Debug.Log("Not enough engines.. " + Motorcycle_Controller.Instance.EngineFires.Count);
             return;

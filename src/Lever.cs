@@ -101,7 +101,7 @@ public class Lever : MonoBehaviour {
 	}
 	
 	public void SetSpeed(float speedPercent) {
-		gui.pixelInset = new Rect(gui.pixelInset.x, guiBoundary.max.y / speedPercent, gui.pixelInset.width, gui.pixelInset.height);
+		gui.pixelInset = new Rect(gui.pixelInset.x, defaultRect.y + speedPercent * guiTouchOffset.y, gui.pixelInset.width, gui.pixelInset.height);
 		this.position.y = speedPercent;
 		otherStaticPosition.y = position.y;
 	}

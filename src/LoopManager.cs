@@ -11,9 +11,9 @@ public class LoopManager : MonoBehaviour {
 	public Material mat_loop_hidden;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 	
-		// Assigned in Start, so self is still null during other objects' Awake.
+		// Assigned in Awake, so self is set before any ring's Start.
 		self = this;
 	
 	}

@@ -45,8 +45,8 @@ public class Menu_Ingame: MonoBehaviour {
 		
 		// The interstitial is shown at most once per level, and never again on retries of the same
 		// level.
-		if(lastViewedBrief != Menu_LevelSelect_NGUI.Instance.currentLevelID) {
-			lastViewedBrief = Menu_LevelSelect_NGUI.Instance.currentLevelID;
+		if(lastViewedBrief != inLevel) {
+			lastViewedBrief = inLevel;
 			AdMob_Manager.Instance.showInterstitial(false);
 		}
 	}

@@ -25,7 +25,7 @@ public class Menu_Intro: MonoBehaviour {
 			PlayerPrefs.Save();
 		}
 		
-		if(Persistent.self != null && Persistent.self.disableAds) {
+		if(Persistent.self != null && !Persistent.self.disableAds) {
 			AdMob_Manager.Instance.loadBanner(AdmobAd.BannerAdType.TWO_HUNDRED_BY_TWENTY,
                                               AdmobAd.AdLayout.TOP_CENTER,
                                               true);

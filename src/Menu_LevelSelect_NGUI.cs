@@ -357,7 +357,7 @@ public class Menu_LevelSelect_NGUI : MonoBehaviour
 	
 	public void show(bool goStraightTointro = false)
 	{
-		if(Persistent.self != null && Persistent.self.disableAds)
+		if(Persistent.self != null && !Persistent.self.disableAds)
             AdMob_Manager.Instance.loadBanner(AdmobAd.BannerAdType.BANNER, AdmobAd.AdLayout.BOTTOM_CENTER, true);
 		
 		ClearLevel();

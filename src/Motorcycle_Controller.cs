@@ -249,14 +249,14 @@ public class Motorcycle_Controller : MonoBehaviour {
 					}
 				}
 				
-				if (frameCount % 100 == 0 && noFlyTimer > -1f && noFlyTimer % 2f == 0) {
+				if (frameCount % 100 == 0 && noFlyTimer > -1f) {
 					if (noFlyTimer % 2f == 0) {
 						BatteryIndicator.Instance.FlashArrowMsg("Turn back! (" + noFlyTimer + ")");
 					} else {
 						BatteryIndicator.Instance.FlashArrowMsg("No fly zone! (" + noFlyTimer + ")");
 					}
 					
-					noFlyTimer = 0;
+					noFlyTimer--;
 					if (noFlyTimer <= 0) {
 						Persistent.self.crash_reason = Persistent.self.CRAASH_REASON_OOB;
 						BodyTrigger.currentTrigger.doCrash();
@@ -428,7 +428,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 										}
 									}
 									// show this hint only when they have performed the correct action
-									if (ControlHandler.downDown || ControlHandler.vertAmount > 0.5f) {
+									if (ControlHandler.downDown && ControlHandler.vertAmount > 0.5f) {
 										BatteryIndicator.Instance.StopBot(true);
 										shownHint2 = true;
 									}	
@@ -691,10 +691,10 @@ public class Motorcycle_Controller : MonoBehaviour {
 					// of at least 0.1. For example, 30 degrees gives 0.167, and 10 degrees gives
 					// 0.056, which is raised to 0.1.
 					float returnAmt = (rollDegs / 180);
-					if (returnAmt < 0 && returnAmt > -0.2f) {
+					if (returnAmt < 0 && returnAmt > -0.1f) {
 						returnAmt = -0.1f;
 					}
-					if (returnAmt > 0 && returnAmt < 0.2f) {
+					if (returnAmt > 0 && returnAmt < 0.1f) {
 						returnAmt = 0.1f;
 					}
 					body.angularVelocity += Quaternion.identity * (body.transform.forward * 1 * -returnAmt);
@@ -704,10 +704,10 @@ public class Motorcycle_Controller : MonoBehaviour {
 					// The pitch return uses the same minimum of 0.1, but it is scaled by 0.1, so
 					// it is ten times weaker than the roll return.
 					float returnAmt = (pitchDegs / 180);
-					if (returnAmt < 0 && returnAmt > -0.2f) {
+					if (returnAmt < 0 && returnAmt > -0.1f) {
 						returnAmt = -0.1f;
 					}
-					if (returnAmt > 0 && returnAmt < 0.2f) {
+					if (returnAmt > 0 && returnAmt < 0.1f) {
 						returnAmt = 0.1f;
 					}
 					body.angularVelocity += Quaternion.identity * (body.transform.right * 0.1f * -returnAmt);
@@ -768,8 +768,8 @@ public class Motorcycle_Controller : MonoBehaviour {
 				}
 				
 				// The altitude is the mean ray distance over the wheels whose ray hit, less 0.05.
-				// For example, hits of 1.00 and 1.20 give 1.05.
-				altitude = (altitude / wheelsFound) - 0.05f;
+				// For example, hits of 1.00 and 1.20 give 1.05. With no hit it is the rays' reach, 200.
+				altitude = (wheelsFound > 0 ? altitude / wheelsFound : 200) - 0.05f;
 				if (altitude < 0) {
 					altitude = 0;
 				}
@@ -870,7 +870,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
     
 	string formatTime(float inVal) {
-		string temp = inVal.ToString("#.#");
+		string temp = inVal.ToString("#.#", System.Globalization.CultureInfo.InvariantCulture);
 		// "#.#" drops the leading zero and a zero decimal. For example, 0.5 becomes ".5" and is
 		// shown as "0.5", 12 is shown as "12.0", and values under 0.1 are shown as "0.0".
 		temp = (inVal < 0.1f ? "0.0" : (inVal < 1 ? "0" + temp : (temp.IndexOf(".") == -1 ? temp+".0" : temp)));

@@ -23,7 +23,7 @@ public class SoundHandler : MonoBehaviour {
 	public AudioClip clip_seatbelt;
 
 	/// <summary>
-	/// The lists are static, so they outlive this instance.
+	/// The lists are static, so they outlive this instance; the next handler starts them afresh.
 	/// </summary>
 	static List<AudioSource> sources = null;
 	static List<AudioSource> chatterSources=null;
@@ -31,6 +31,8 @@ public class SoundHandler : MonoBehaviour {
 	void doAddClips() {
 		if(!addedClips) {
 			addedClips = true;
+			sources = null;
+			chatterSources = null;
 
 			foreach(AudioClip clip in chatterClips) {
 				addChatter(clip);

@@ -86,6 +86,7 @@ public class actionEvent : MonoBehaviour {
 			case Actions.stall:
 				
 				actionActive = false;
+				curActionTime = 0.0f;
 				
 				SoundHandler.playClip(SoundHandler.self.clip_alarm,false,false,1.0f);
 				

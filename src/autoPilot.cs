@@ -304,7 +304,7 @@ public class autoPilot : MonoBehaviour {
 				
 				changeMod = 1.0f;
 			}else if(target < 90.0f && target > 0.0f){
-				if(current+target <= -180.0f){
+				if(target-current <= 180.0f){
 					
 					changeMod = 1.0f;
 				}else{
@@ -332,7 +332,7 @@ public class autoPilot : MonoBehaviour {
 				changeMod = -1.0f;
 			}else if(target > 90.0f){
 				
-				if(current+target <= -180.0f){
+				if(target-current > 180.0f){
 					
 					changeMod = -1.0f;
 				}else{
@@ -341,7 +341,7 @@ public class autoPilot : MonoBehaviour {
 				}
 			}else if(target >= -90.0f && target < 0){
 				
-				if(current > target){
+				if(current < target){
 					
 					changeMod = 1.0f;
 				}else{
@@ -361,7 +361,7 @@ public class autoPilot : MonoBehaviour {
 				changeMod = 1.0f;
 			}else if(target < -90.0f){
 				
-				if(current-target <= 180.0f){
+				if(current-target > 180.0f){
 					
 					changeMod = 1.0f;
 				}else{

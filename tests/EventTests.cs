@@ -97,9 +97,10 @@ public class EventTests : GameTest {
 		string shown = Play("frames 2\nshow");
 		Assert.Contains("label bot_label: Keep to the rings!", shown);
 		Assert.Contains("sprite arrow_1: arrow", shown);
+		// Time slows by 0.1 a real second, for the message's second, then speeds up again.
 		Host.Frames(40);
-		Assert.Equal(0.1f, Time.timeScale);
-		Host.Frames(40);
+		Assert.Equal(1 - 0.1f * 40 / 60, Time.timeScale, 0.005f);
+		Host.Frames(60);
 		Assert.Equal(1, Time.timeScale);
 		// The flight keeps the time step it started with.
 		Assert.Equal(step, Time.fixedDeltaTime);

@@ -124,15 +124,19 @@ public class FlightTests : GameTest {
 		Put(150, 1.5f, 300);
 		Host.Frames(2);
 		Assert.False(plane.crash);
-		// The zone's check runs on frames whose count is a multiple of 100: reach one with time stopped,
-		// then take one physics step a frame.
-		Time.timeScale = 0;
-		while(plane.frameCount % 100 != 0) {
-			Host.Frame();
-		}
-		Time.timeScale = 1;
+		// The zone's check runs on frames whose count is a multiple of 100: reach each with time stopped,
+		// then take one physics step. It counts down from 10, warning by turns, and shoots down at 0.
 		Time.fixedDeltaTime = 1f / 60;
-		Host.Frame();
+		for(int left = 10; left > 0; left--) {
+			Assert.False(plane.crash);
+			Time.timeScale = 0;
+			while(plane.frameCount % 100 != 0) {
+				Host.Frame();
+			}
+			Time.timeScale = 1;
+			Host.Frame();
+			if(left > 1) Assert.Contains((left % 2 == 0 ? "Turn back! (" : "No fly zone! (") + left + ")", Show());
+		}
 		shown = Show();
 		Assert.Contains("label crash_reason: Shot down!", shown);
 		Assert.DoesNotContain("screen: dialog", shown);
@@ -168,6 +172,15 @@ public class FlightTests : GameTest {
 		Assert.True(autoPilot.self.isActive);
 		Assert.Equal(-1, Lever_NGUI.Instance.PercentMovement.y);
 		Assert.DoesNotContain("sprite lever_knob", shown);
+		// It steers the shorter way round: heading, bearing of the finish 20 away, stick.
+		float[,] turns = { { -80, 120, -1 }, { 30, -120, -1 }, { -120, 30, 1 }, { -30, -60, -1 } };
+		for(int i = 0; i < 4; i++) {
+			float bearing = turns[i, 1] * Mathf.Deg2Rad;
+			Put(-20 * Mathf.Sin(bearing), 10, 400 - 20 * Mathf.Cos(bearing), turns[i, 0]);
+			Host.Frame();
+			Assert.Equal(turns[i, 2], Joystick_NGUI.Instance.PercentMovement.x);
+		}
+		Put(0, 4, 396);
 		Until(() => BodyTrigger.finish, 60);
 		Assert.Contains("screen: win", Show());
 	}

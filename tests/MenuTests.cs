@@ -22,7 +22,10 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void IntroSetsControlsAndOpensLevelSelect() {
+		// Ads are on: the intro and the level select each load their banner.
+		Assert.Contains("Ads: loadBanner(TWO_HUNDRED_BY_TWENTY, TOP_CENTER", log.ToString());
 		string output = Play("click digital_button\nframes 2\nshow");
+		Assert.Contains("Ads: loadBanner(BANNER, BOTTOM_CENTER", output);
 		Assert.False(Persistent.self.analogue);
 		Assert.Contains("Toast: ", output);
 		Assert.Contains("screen: level_select", output);
@@ -118,6 +121,7 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void LevelButtons() {
+		PlayerPrefs.SetInt("badges_2", 1);
 		StartLevel(1);
 		// Restart reloads the level; only the fifth restart asks for an interstitial.
 		for (int n = 1; n <= 5; n++) {
@@ -135,6 +139,8 @@ public class MenuTests : GameTest {
 		Assert.Contains("screen: level_select", shown);
 		Assert.DoesNotContain("screen: controls", shown);
 		Assert.Equal(0, Menu_LevelSelect_NGUI.Instance.currentLevelID);
+		// Another level's briefing asks for an interstitial.
+		Assert.Contains("Ads: showInterstitial", Play("click level_2\nframes 1"));
 	}
 
 	[Fact]

@@ -148,6 +148,10 @@ public class PartsTests : GameTest {
 		Play("touch 610 100\nframes 1\ntouch 610 129\nframes 1\ntouch 610 145\nframes 1\nuntouch\nframes 2");
 		Near(0.5f, Lever.otherStaticPosition.y);
 		Assert.Equal(-1f, Lever.staticPosition.y);
+		// Set from code, the throttle's graphic goes where a finger would put it.
+		accel.SetSpeed(-0.5f);
+		Play("frames 1");
+		Near(-0.5f, Lever.otherStaticPosition.y);
 		// The autopilot hides it and its background; a finger then does nothing.
 		accel.ToggleAutoPilot(true);
 		Assert.False(accel.GetComponent<GUITexture>().enabled);
