@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Turns contacts with tagged level volumes into landing, no-fly and start states, treats any other
@@ -75,7 +74,6 @@ public class BodyTrigger : MonoBehaviour {
 	//----------If the Object exit the collider, do something---------
 
 
-    private static Dictionary<string, int> bb;
 	void OnTriggerExit (Collider obj){
         // After finish or a crash, exits are ignored, so inLandingArea and inTriggerCount keep
         // their last values.
@@ -107,7 +105,6 @@ public class BodyTrigger : MonoBehaviour {
 	
 	//---------------If the Object enter the collider, then do something-----------------------
 	
-    private static Dictionary<string,int> bc;
 	void OnTriggerEnter (Collider obj) {
         if (!Motorcycle_Controller.Instance
             || finish
