@@ -22,12 +22,12 @@ public class mobileControlsCS : MonoBehaviour {
 	private float ratioYsize;
 	private float ratioYsizeBrake;
 	private float ratioYposBrake;
-	private float rationXposThrottle;
-	private float rationXposbrake;
+	private float ratioXposThrottle;
+	private float ratioXposbrake;
 	private float ratioSizeArrows;
-	private float rationYPosArrows;
-	private float rationXPosLeftArrow;
-	private float rationXPosRightArrow;
+	private float ratioYPosArrows;
+	private float ratioXPosLeftArrow;
+	private float ratioXPosRightArrow;
 	private float ratioYPositionUpArrow;
 	private float ratioXPositionUpArrow;
 	private float ratioYPosThrottle;
@@ -88,7 +88,7 @@ public class mobileControlsCS : MonoBehaviour {
 
 		// Arrow size comes from the width alone, so the arrows stay square on any aspect ratio.
 		ratioSizeArrows = Screen.width * standardSizeArrows / 1024;
-		rationYPosArrows = Screen.height * standardyPosArrows / 768;
+		ratioYPosArrows = Screen.height * standardyPosArrows / 768;
 		
 		ratioYposBrake =  Screen.height * standardyPosbrake / 768;
 		
@@ -101,19 +101,19 @@ public class mobileControlsCS : MonoBehaviour {
 		ratioXsize = Screen.width * standardWidthSizebrakeAndThrottle / 1024;
 		ratioYsize =  Screen.height * standardHeightSizeThrottle / 768;
 		ratioYsizeBrake = Screen.height * standardHeightSizebrake / 768;
-		rationXposThrottle =  Screen.width * standardxPosThrottle / 1024;
-		rationXposbrake =  Screen.width * standardxPosbrake / 1024;
-		rationXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024;
-		rationXPosRightArrow = Screen.width * standardxPosRightArrows / 1024;
+		ratioXposThrottle =  Screen.width * standardxPosThrottle / 1024;
+		ratioXposbrake =  Screen.width * standardxPosbrake / 1024;
+		ratioXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024;
+		ratioXPosRightArrow = Screen.width * standardxPosRightArrows / 1024;
 		
 		
 		
 		
-		throttle.GetComponent<GUITexture>().pixelInset = new Rect(rationXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
-		brake.GetComponent<GUITexture>().pixelInset = new Rect(rationXposbrake, ratioYposBrake, ratioXsize, ratioYsize);
+		throttle.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
+		brake.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposbrake, ratioYposBrake, ratioXsize, ratioYsize);
 		jump.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
-		left.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosLeftArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
-		right.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosRightArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		left.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosLeftArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		right.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosRightArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
 		
 		ratioUndoYPos = Screen.height * standardUndoYPos / 768;
 		ratioUndoXPos = Screen.width * standardUndoXPos / 1024;
