@@ -260,20 +260,20 @@ public class LoopScript : MonoBehaviour {
 	}
 	public void planeContact() {
 		if(isLanding) {
-			bool landingPitchResult;
+			bool landingSpeedResult;
 			
 			float flightSpeed = Motorcycle_Controller.Instance.forwardSpeed;
 			
 			// Landing succeeds only when the absolute forward speed is under 0.5; this check may
 			// run every frame while inside the landing area.
 			if(Mathf.Abs(flightSpeed) < 0.5f) { // Check that your speed is slow enough
-				landingPitchResult = true;
+				landingSpeedResult = true;
 			}
 			else {
-				landingPitchResult = false;
+				landingSpeedResult = false;
 			}
 
-			if(landingPitchResult) {
+			if(landingSpeedResult) {
 				// True only if this landing ring is the current one, meaning every earlier ring
 				// was passed in order.
 				did_get_all_loops = checkCurrent(); // If they've nailed all the loops, set as true.

@@ -443,20 +443,20 @@ public class Menu_LevelSelect_NGUI : MonoBehaviour
  
 		// Score is 2 for finishing, +1 for all loops and +1 for time left. So 4 is gold, and only
 		// a higher score is saved.
-		int v = 2;
+		int badge = 2;
 		if(LoopScript.did_get_all_loops)
-			v+=1;
+			badge+=1;
 		if(Motorcycle_Controller.Instance.timeLeft > 0)
-			v+=1;
+			badge+=1;
 			
-		if(v > PlayerPrefs.GetInt( "badges_"+currentLevelID.ToString() ) )
-			PlayerPrefs.SetInt( "badges_"+currentLevelID.ToString(), v);
+		if(badge > PlayerPrefs.GetInt( "badges_"+currentLevelID.ToString() ) )
+			PlayerPrefs.SetInt( "badges_"+currentLevelID.ToString(), badge);
 		//Unlock next mission if not already done
 		if(currentLevelID < 20 && PlayerPrefs.GetInt( "badges_"+(currentLevelID+1).ToString(),0 ) <= 0)
 			PlayerPrefs.SetInt( "badges_"+(currentLevelID+1).ToString(), 1);
 			
 		ControlHandler.hideBottomControls();
-		Menu_Ingame.Instance.showLevelPassed(v);
+		Menu_Ingame.Instance.showLevelPassed(badge);
 	}
 
 	public void togglePause(bool doPause)

@@ -236,9 +236,9 @@ public class autoPilot : MonoBehaviour {
 		
 		// Passes only when the ground-plane offset from the goal is within 80 to 100 degrees of
 		// the goal's up axis.
-		float dot = Vector3.Angle(planeV3 - goalV3, goalPos.up);
+		float angle = Vector3.Angle(planeV3 - goalV3, goalPos.up);
 		
-		if(dot >= 80 && dot <= 100){
+		if(angle >= 80 && angle <= 100){
 			
 			return true;
 			
