@@ -54,8 +54,8 @@ public class BatteryIndicator : MonoBehaviour {
             tween.from = tween.transform.localPosition;
             // arrowMovement offsets are scaled by 480/Screen.width and 320/Screen.height; e.g. on
             // a 960-pixel-wide screen an x offset of 40 becomes 20.
-            float scaleX = ((float)480 / (float)Screen.width);
-            float scaleY = ((float)320 / (float)Screen.height);
+            float scaleX = 480f / Screen.width;
+            float scaleY = 320f / Screen.height;
 
             tween.to = tween.transform.localPosition + new Vector3(arrowMovement[i].x * scaleX, arrowMovement[i].y * scaleY, arrowMovement[i].z);
         }

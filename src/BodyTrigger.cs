@@ -137,8 +137,7 @@ public class BodyTrigger : MonoBehaviour {
             break;
 
         case "StartTrigger":
-            // Here started only ever changes from false to true.
-            started = !started ? true : started;
+            started = true;
             break;
 
         case "Finish":
@@ -257,7 +256,7 @@ public class BodyTrigger : MonoBehaviour {
             // 40.
             float offEngine = Random.Range(0.0f, (engineID == 2 || engineID == 3)? -40.0f: 40.0f);
             // Rounding a 0–1 value gives roughly even odds of a pull.
-            bool isPull = (Mathf.RoundToInt(Random.Range(0.0f, 1.0f)) == 0)? true : false;
+            bool isPull = Mathf.RoundToInt(Random.Range(0.0f, 1.0f)) == 0;
 
             if (isPull)
                 Joystick_NGUI.Instance.MalfunctionPullJoystick(new Vector2(offEngine * Time.deltaTime, Mathf.Abs(offEngine) * Time.deltaTime));

@@ -576,7 +576,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 				}
 			}
             
-            Vector3 accelForce = (body.transform.forward * Time.fixedDeltaTime * forwardForce * enginePercent * 1);
+            Vector3 accelForce = (body.transform.forward * Time.fixedDeltaTime * forwardForce * enginePercent);
 			body.AddForce(accelForce);
             
 			if (ControlHandler.leftDown) {
@@ -697,7 +697,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 					if (returnAmt > 0 && returnAmt < 0.1f) {
 						returnAmt = 0.1f;
 					}
-					body.angularVelocity += Quaternion.identity * (body.transform.forward * 1 * -returnAmt);
+					body.angularVelocity += Quaternion.identity * (body.transform.forward * -returnAmt);
 				}
 				
 				if (pitchDegs > 2f || pitchDegs < -2f) {
@@ -883,19 +883,18 @@ public class Motorcycle_Controller : MonoBehaviour {
 	/// 10. Euler angles from the transform arrive as 0 to 360.
 	/// </summary>
 	private float fixDegrees(float iVal) {
-		float temp = iVal;
-		while(temp < 0) {
-			temp += 360;
+		while(iVal < 0) {
+			iVal += 360;
 		}
-		while(temp > 360) {
-			temp -= 360;
-		}
-		
-		if (temp > 180) {
-			temp -= 360;
+		while(iVal > 360) {
+			iVal -= 360;
 		}
 		
-		return temp;
+		if (iVal > 180) {
+			iVal -= 360;
+		}
+		
+		return iVal;
 	}
 	
 	public bool validPitch() {

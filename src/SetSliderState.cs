@@ -33,7 +33,7 @@ public class SetSliderState : MonoBehaviour
     public void SwitchState()
     {
         // Only a value of exactly 1 counts as on. Any other position counts as off.
-        isOn = Slider.value == 1 ? true : false;
+        isOn = Slider.value == 1;
         OnState.gameObject.SetActive(isOn);
         OffState.gameObject.SetActive(!isOn);
 

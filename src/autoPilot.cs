@@ -254,14 +254,12 @@ public class autoPilot : MonoBehaviour {
 	/// </summary>
 	float fixDegrees( float value ){
 		
-		float newVal = value;
+		for(;value < 0; value += 360);
+		for(;value > 360; value -= 360);
 		
-		for(;newVal < 0; newVal += 360);
-		for(;newVal > 360; newVal -= 360);
+		if(value > 180){	value -= 360;}
 		
-		if(newVal > 180){	newVal -= 360;}
-		
-		return newVal;
+		return value;
 		
 	}
 	
