@@ -63,10 +63,10 @@ public class MeshRadar : MonoBehaviour {
 					if(pos.magnitude > 1f) {
 						pos = pos.normalized;
 						
-						texes[i].transform.localScale = (new Vector3(1f, 1f, 1f) * dotScale) * 0.8f;
+						texes[i].transform.localScale = (Vector3.one * dotScale) * 0.8f;
 					}
 					else {
-						texes[i].transform.localScale = new Vector3(1f, 1f, 1f) * dotScale;
+						texes[i].transform.localScale = Vector3.one * dotScale;
 					}
 					
 					// Easing by sin(pi/2 times distance) pushes near dots outward, for example 0.5
@@ -117,8 +117,8 @@ public class MeshRadar : MonoBehaviour {
 			// Green dots sit slightly nearer the camera (z of -0.08) so they draw over grey and
 			// white ones.
 			obj.transform.localPosition = new Vector3(0f, 0f, temp ? -0.08f : -0.06f);
-			obj.transform.localScale = new Vector3(1f, 1f, 1f) * dotScale;
-			obj.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			obj.transform.localScale = Vector3.one * dotScale;
+			obj.transform.localEulerAngles = Vector3.zero;
 		
 		}
 	}

@@ -757,7 +757,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 			
 			if (wheels.Count > 0) {
 				foreach(GameObject g in wheels) {
-					if (Physics.Raycast(g.transform.position, Vector3.up * -1, out hit, g.collider.bounds.extents.y + 200 , layerMask)) {
+					if (Physics.Raycast(g.transform.position, Vector3.down, out hit, g.collider.bounds.extents.y + 200 , layerMask)) {
 						altitude += hit.distance;
 						wheelsFound++;
 						

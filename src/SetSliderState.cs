@@ -39,7 +39,7 @@ public class SetSliderState : MonoBehaviour
 
         // Option 0 is auto takeoff and option 1 is the hint arrow.
         if (autoTakeoff)
-            Persistent.self.AskDialogOptionSelected(0, isOn);
+            Persistent.self.AskDialogOptionSelected(askDialogType.ASSISTED_AUTOPILOT, isOn);
         if (hintArrow)
             Persistent.self.AskDialogOptionSelected(1, isOn);
     }
