@@ -337,7 +337,7 @@ public static class Assets {
 		
 		// Tall enough to hold the plane's BodyTrigger while it stands on the ground.
 		Box(Make("landing_area", root, 0f, 2f, 400f), new Vector3(40f, 4f, 100f), true, "LandingTrigger");
-		LoopScript finish = Ring("loop_finish", root, 0f, 0f, 400f);
+		LoopScript finish = Ring("loop_finish", root, 0f, 2f, 400f);
 		finish.id = 3;
 		finish.isLanding = true;
 		finish.isLast = true;

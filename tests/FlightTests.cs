@@ -185,6 +185,15 @@ public class FlightTests : GameTest {
 		Assert.Contains("screen: win", Show());
 	}
 
+	[Fact]
+	public void FlownOverTheFinishTooHighThePlaneIsTeleportedAndTheAutopilotLandsIt() {
+		Play("click options_button\nslider takeoff_slider 1\nclick options_back");
+		Ready(1);
+		Until(() => BatteryIndicator.Instance.botLabel.text == "Alert! Altitude too high, cannot land from this location!", 2000);
+		Until(() => BodyTrigger.finish, 2000);
+		Assert.Contains("screen: win", Show());
+	}
+
 	// Rules ---------------------------------------------
 
 	[Fact]
